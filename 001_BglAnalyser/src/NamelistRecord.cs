@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.IO;
+
+namespace BglAnalyser
+{
+    /// <summary>
+    /// Reads one name-list record: five string tables and a list of airport entries indexing into
+    /// them.
+    /// </summary>
+    class NamelistRecord
+    {
+        public const int NrValueStrings = 5;
+
+        protected BinaryReader _reader;
+
+        public NamelistRecord(BinaryReader reader)
+        {
+            _reader = reader;
+        }
+
+        public void extractNamelist(DirNamelist namelist)
+        {
+            List<string> regions = new List<string>();
+            List<string> countries = new List<string>();
+            List<string> states = new List<string>();
+            List<string> cities = new List<string>();
+            List<string> airports = new List<string>();
+
+            // All offsets in the header are relative to the record start.
+            long hdrOffset = _reader.BaseStream.Position;
+
+            // extract header
+            NamelistRecordHeader hdr;
+
+            hdr = new NamelistRecordHeader(_reader);
+
+            // extract stringlists
+            _reader.BaseStream.Seek(hdrOffset + hdr.offsetRegions, SeekOrigin.Begin);
+            decompileStringList(regions,_reader, hdr.nrRegions);
+
+            _reader.BaseStream.Seek(hdrOffset + hdr.offsetContries, SeekOrigin.Begin);
+            decompileStringList(countries, _reader, hdr.nrContries);
+
+            _reader.BaseStream.Seek(hdrOffset + hdr.offsetStates, SeekOrigin.Begin);
+            decompileStringList(states, _reader, hdr.nrStates);
+
+            _reader.BaseStream.Seek(hdrOffset + hdr.offsetCities, SeekOrigin.Begin);
+            decompileStringList(cities, _reader, hdr.nrCities);
+
+            _reader.BaseStream.Seek(hdrOffset + hdr.offsetAiports, SeekOrigin.Begin);
+            decompileStringList(airports, _reader, hdr.nrAiports);
+
+            // fill hashtable
+
+            _reader.BaseStream.Seek(hdrOffset + hdr.offsetIcaos, SeekOrigin.Begin);
+            // Each entry picks region, country, state, city and airport names by index; an index
+            // past a table's end throws.
+            for (int loopIC = 0; loopIC < hdr.nrIcaos; loopIC++)
+            {
+                string[] values = new string[NrValueStrings];
+
+                NamelistRecordICAO icaoRec = new NamelistRecordICAO(_reader);
+
+                string iRegion = regions [icaoRec.indexRegion ];
+                string iCountry = countries[icaoRec.indexCountry];
+                string iState = states[icaoRec.indexState ];
+                string iCity = cities [icaoRec.indexCity ];
+                string iAirport = airports [icaoRec.indexAirport ];
+
+                string icao = icaoRec.icao;
+
+                values[0] = iRegion ;
+                values[1] = iCountry ;
+                values[2] = iState ;
+                values[3] = iCity ;
+                values[4] = iAirport ;
+
+                // Duplicate codes keep the first entry, see DirNamelist.Add.
+                namelist.Add(icao, values);
+            }
+        }
+
+        /// <summary>
+        /// The string table is nrStrings UInt32 offsets, then the strings; offsets count from the
+        /// end of the offset array.
+        /// </summary>
+        private void decompileStringList(List<string> listToFill, BinaryReader reader, UInt16 nrStrings)
+        {
+            List<UInt32> offsets = new List<UInt32>();
+
+            for (ushort loopOff = 0; loopOff < nrStrings; loopOff++)
+            {
+                UInt32 curOffset;
+
+                curOffset = reader.ReadUInt32();
+
+                offsets.Add(curOffset);
+            }
+
+            long stringOffset = reader.BaseStream.Position;
+
+            foreach (UInt32 offset in offsets)
+            {
+                reader.BaseStream.Seek(stringOffset + offset, SeekOrigin.Begin);
+
+                StringBuilder str = new StringBuilder();
+
+                char curChar;
+
+                // Each string ends at a zero character; ReadChar decodes with the reader's
+                // encoding.
+                while ((curChar = reader.ReadChar()) != (char)0)
+                {
+                    str.Append(curChar);
+                }
+                listToFill.Add(str.ToString());
+            }
+        }
+    }
+
+}
