@@ -134,7 +134,7 @@ namespace BglAnalyser
             List<LayerAndPath> addOnDirs = new List<LayerAndPath>();
             
             // read the install sections
-            TIniFile.TIni ini = new TIniFile.TIni(FSSceneryFile.FullName);
+            ZenlavoUtils.TIniFile.TIni ini = new ZenlavoUtils.TIniFile.TIni(FSSceneryFile.FullName);
             // Large buffer so that long section lists are not cut short.
             ini.BufferLen = 32767;                  // allow for very long sections
             Array fields = (Array)new string[0];
