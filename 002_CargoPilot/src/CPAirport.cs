@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using MsgFile;
 using BglAnalyser;
+using CargoPilot;
 
 
 /// <summary>

@@ -3,9 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 
-using TIniFile;
+using ZenlavoUtils.TIniFile;
 
-using FileUtils;
+using ZenlavoUtils;
+using CargoPilot;
+using CPilot;
 using MsgFile;
 
 

@@ -1,4 +1,8 @@
 using MsgFile;
+using ZenlavoUtils;
+using CargoPilot;
+using CPilot;
+using GalbeZa.FlightSim;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

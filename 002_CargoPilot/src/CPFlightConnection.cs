@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using BglAnalyser;
-using BglNetworkDataBase;
 using MsgFile;
 
 //Classe simplifiant la gestion des connections entre aéroports

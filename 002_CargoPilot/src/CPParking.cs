@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using MsgFile;
 using BglAnalyser;
+using CargoPilot;
 
 class CPParking : IComparable
 {

@@ -7,6 +7,7 @@ using System.Globalization;
 using MsgFile;
 
 using BglAnalyser;
+using CargoPilot;
 
 
 class CPStrings

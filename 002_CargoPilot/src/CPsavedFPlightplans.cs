@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MsgFile;
+using ZenlavoUtils;
 using System.IO;
 
 class CPsavedFPlightplans

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Diagnostics;
 using System.Windows.Forms;
+using ZenlavoUtils;
+using CargoPilot;
+using CPilot;
 
 
 class CPWeather

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using System.Text.RegularExpressions;
-using FileUtils;
+using ZenlavoUtils;
+using CargoPilot;
+using GalbeZa.FlightSim;
 
 using MsgFile;
 
@@ -439,9 +441,9 @@ namespace CPilot
             PlayerAcftIx.Add(newAircraft);
             PlayerAptIx.Add(newAirport.ICAO, newAirport);
             PlayerFlightlog.init(filePrefix);
-            PlayerFinances.addExpenditure(CPTransItem.transCode.revAcquisStartup, newAircraft.priceBuy,
+            PlayerFinances.addExpenditure((int)CPFinancial.Account.AC_purchaseStartup, newAircraft.priceBuy,
                                                      "Company startup: Aircraft purchase " + newAircraft.ToString());
-            PlayerFinances.addExpenditure(CPTransItem.transCode.ovhdAirportStartup, newAirport.priceOpen(),
+            PlayerFinances.addExpenditure((int)CPFinancial.Account.Apt_purchaseStartup, newAirport.priceOpen(),
                                                           "Company startup: Airport opening " + newAirport.name + " (" + newAirport.ICAO + ")");
             // Saved before connections and game time are built, so the company file holds the
             // gameTime set by clear().
@@ -502,7 +504,7 @@ namespace CPilot
             
             PlayerAcftIx.Sort(new compAcft_qualifName());
             
-            PlayerFinances.addExpenditure(CPTransItem.transCode.revAcquis, AcName.priceBuy,
+            PlayerFinances.addExpenditure((int)CPFinancial.Account.AC_purchase, AcName.priceBuy,
                          "Aircraft purchase " + AcName.ToString());
             
             aptsInPurchaseRangeBuild();
@@ -522,7 +524,7 @@ namespace CPilot
             
             PlayerAcftIx.Sort(new compAcft_qualifName());
             
-            PlayerFinances.addProceeds(CPTransItem.transCode.revRelease, AcName.priceSell,
+            PlayerFinances.addProceeds((int)CPFinancial.Account.AC_sale, AcName.priceSell,
                                                  "Aircraft sold " + AcName.ToString());
             
             aptsInPurchaseRangeBuild();
@@ -549,7 +551,7 @@ namespace CPilot
             
             if (thisTotRepairAmt != 0)
             {
-                PlayerFinances.addExpenditure(CPTransItem.transCode.maintenance, thisTotRepairAmt, "Aircraft maintenance " + thisRepairAc.ToString());
+                PlayerFinances.addExpenditure((int)CPFinancial.Account.AC_repair, thisTotRepairAmt, "Aircraft maintenance " + thisRepairAc.ToString());
             }
 
             return 0;
@@ -574,7 +576,7 @@ namespace CPilot
             
             if (thisTotRepairAmt != 0)
             {
-                PlayerFinances.addExpenditure(CPTransItem.transCode.maintenance, thisTotRepairAmt, "Aircraft maintenance " + thisRepairAc.ToString());
+                PlayerFinances.addExpenditure((int)CPFinancial.Account.AC_repair, thisTotRepairAmt, "Aircraft maintenance " + thisRepairAc.ToString());
             }
 
             // Always returns 0, even when no system could be repaired.
@@ -731,8 +733,8 @@ namespace CPilot
                 int gearDam = 0;
                 int wspan = 0;
 
-                // Every match is the template object from CPAircraftList itself, not a copy, so
-                // loading overwrites the shared template's condition and custom values.
+                // Every match is a copy of the template from CPAircraftList, as buyAircraft makes,
+                // so loading leaves the shared template's condition and custom values alone.
                 CPAircraft matchingAc = new CPAircraft();
 
                 for (int i = 0; i < b; i++)
@@ -766,7 +768,7 @@ namespace CPilot
                         if (qualifName == thisAcTemplate.ToString())
                         {
                             foundMatch = true;
-                            matchingAc = thisAcTemplate;
+                            matchingAc = (CPAircraft)thisAcTemplate.Clone();
                             // and when it was found, assigns the individual condition percentages as saved previously
                             for (int k = 0; k < Condition.Count; k++)
                             {
@@ -789,7 +791,7 @@ namespace CPilot
                     // for the outlier case, register a writeoff
                     if (!foundMatch)
                     {
-                        PlayerFinances.addProceeds(CPTransItem.transCode.revWriteoff,CPAircraft.priceWriteoff(priceAcquistion), MsgMgr.getMsg("Financial_AC_writeoff", qualifName));
+                        PlayerFinances.addProceeds((int)CPFinancial.Account.AC_writeoff,CPAircraft.priceWriteoff(priceAcquistion), MsgMgr.getMsg("Financial_AC_writeoff", qualifName));
                     }
                     else
                     {
@@ -839,7 +841,7 @@ namespace CPilot
                         // price and dropped.
                         if (!CPAirportList.AptIx.ContainsKey(ICAO))
                         {
-                            PlayerFinances.addProceeds(CPTransItem.transCode.revDisposal, priceOpening, MsgMgr.getMsg("Financial_AirportClosure", ICAO));
+                            PlayerFinances.addProceeds((int)CPFinancial.Account.Apt_sale, priceOpening, MsgMgr.getMsg("Financial_AirportClosure", ICAO));
                         }
                         else
                         {
@@ -916,7 +918,7 @@ namespace CPilot
             aptConnections_build(thisAirport);
             aptsInPurchaseRangeBuild();
             acftAptsInRangeBuild();
-            PlayerFinances.addExpenditure(CPTransItem.transCode.ovhdAirport, thisAirport.priceOpen(), MsgMgr.getMsg("Financial_OpeningBase", thisAirport.ICAO));
+            PlayerFinances.addExpenditure((int)CPFinancial.Account.Apt_purchase, thisAirport.priceOpen(), MsgMgr.getMsg("Financial_OpeningBase", thisAirport.ICAO));
 
             return 0;
         }
@@ -942,7 +944,7 @@ namespace CPilot
             aptConnections_build();
             aptsInPurchaseRangeBuild();
             acftAptsInRangeBuild();
-            PlayerFinances.addProceeds(CPTransItem.transCode.revDisposal, closeAirport.priceClose(), MsgMgr.getMsg("Financial_BaseClosed", closeAirport.ICAO));
+            PlayerFinances.addProceeds((int)CPFinancial.Account.Apt_sale, closeAirport.priceClose(), MsgMgr.getMsg("Financial_BaseClosed", closeAirport.ICAO));
             
             return 0;
         }
@@ -1064,7 +1066,7 @@ namespace CPilot
             
         	// keeps connections between a minimum share of the aircraft's range and its (scaled) full range
         	double thisRangeUp = CPConstants.modFactorRange;	
-        	double thisRangeDown =  CPConstants.modFactorMinRange/100;
+        	double thisRangeDown =  CPConstants.modFactorMinRange/100.0;
         	
         	// empty the connections list, which will then be repopulated
             thisAcft.acftConnections.Clear();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ZenlavoUtils;
+using CPilot;
 
 // Financial class
 /* Synopsis:
@@ -748,8 +750,8 @@ namespace CargoPilot
                                                                    exp_SimPenalties + exp_CargoPenalties,
                                                                    MsgFile.MsgMgr.getMsg("Financial_FlightPenalties"));
 
-                            // weekly report is not available until report is open!
-                            CPPlayer.weeklyReportAvailable = false;
+                            // a report was made: the start tells of it
+                            CPPlayer.weeklyReportAvailable = true;
                         }
                     }
                 }

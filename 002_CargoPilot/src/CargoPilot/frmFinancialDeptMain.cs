@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 using MsgFile;
 
-using CPPlayer;
+using CPilot;
 
 namespace CargoPilot
 {

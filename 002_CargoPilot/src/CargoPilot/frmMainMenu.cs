@@ -6,7 +6,8 @@ using System.IO;
 
 using MsgFile;
 using BglAnalyser;
-using FileUtils;
+using ZenlavoUtils;
+using CPilot;
 
 namespace CargoPilot
 {
@@ -312,7 +313,7 @@ namespace CargoPilot
 		private void selectedFlightManagement()
 		{
 			// See if a flight has been setup
-			if(CPPlayer.flightStatus == CP.ProfileStatus.NotStarted)
+			if(CPPlayer.flightStatus == CP.ProfileStatus.Initial)
 			{
 				Program.frmFlight.Show();
 				this.Hide();
@@ -322,6 +323,8 @@ namespace CargoPilot
 			if(CPPlayer.flightStatus == CP.ProfileStatus.Pending)
 			{
 				CPPlayer.generateBriefing = true;
+				// The briefing read from the file replaces the one in memory.
+				CPPlayer.PlayerFPBriefing.Clear();
 				CPPlayer.loadFPBriefing(ref CPPlayer.PlayerFPBriefing,CPPlayer.filePrefix);
 				Program.frmFlightBriefing.Show();
 				this.Hide();

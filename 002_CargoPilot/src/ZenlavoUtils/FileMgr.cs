@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using CargoPilot;
 
 namespace ZenlavoUtils
 {
@@ -87,10 +88,10 @@ namespace ZenlavoUtils
 
     public static string getAppPath()
     {
-      // Cuts everything from the last backslash on and adds one back, so the result always ends in
-      // a backslash. For "C:\CP\CargoPilot.exe" this gives "C:\CP\". Every path built below relies
-      // on that trailing separator.
-      string p = Application.ExecutablePath.Remove(Application.ExecutablePath.LastIndexOf(@"\"), (Application.ExecutablePath.Length - Application.ExecutablePath.LastIndexOf(@"\"))) + @"\";
+      // Cuts everything from the last backslash (or slash, as under Mono) on and adds a backslash,
+      // so the result always ends in one. For "C:\CP\CargoPilot.exe" this gives "C:\CP\". Every
+      // path built below relies on that trailing separator.
+      string p = Application.ExecutablePath.Remove(Application.ExecutablePath.LastIndexOfAny(new char[] { '\\', '/' })) + @"\";
       return p;
     }
 

@@ -1,4 +1,4 @@
-using DataFiles;
+using ZenlavoUtils;
 using System;
 using System.IO;
 using System.Collections.Generic;
