@@ -27,6 +27,8 @@ namespace CargoPilot.Tests
                 Apt("KPDX", "Portland Intl", "Portland", "Oregon", 45.5887, -122.5975, 9).Rwy(10, 4, 11000, "IPDX").Rwy(3, 4, 6000).Park(9, 25, 1).Park(5, 30, 2),
                 Apt("KGEG", "Spokane Intl", "Spokane", "Washington", 47.6199, -117.5338, 723).Rwy(3, 0, 11002, "IGEG").Rwy(8, 4, 8199).Park(9, 25, 1).Park(3, 15, 2),
                 Apt("KBOI", "Boise Air Terminal", "Boise", "Idaho", 43.5644, -116.2228, 874).Rwy(10, 4, 10000, "IBOI").Park(5, 30, 1).Park(3, 15, 2),
+                Apt("KSAC", "Sacramento Executive", "Sacramento", "California", 38.5125, -121.4935, 7).Rwy(2, 4, 5503).Rwy(12, 1, 2800).Park(2, 10, 1).Park(5, 30, 2),
+                Apt("KMRY", "Monterey Peninsula", "Monterey", "California", 36.5870, -121.8430, 78).Rwy(10, 4, 7175, "IMRY").Park(3, 15, 1).Park(5, 30, 2),
                 Apt("KSFO", "San Francisco Intl", "San Francisco", "California", 37.6189, -122.3750, 4).Rwy(28, 4, 11870, "ISFO").Rwy(1, 4, 7650).Park(10, 36, 1).Park(5, 30, 2),
                 Apt("KLAX", "Los Angeles Intl", "Los Angeles", "California", 33.9425, -118.4081, 38).Rwy(25, 0, 12091, "ILAX").Park(10, 36, 1).Park(5, 30, 2),
             };
@@ -35,7 +37,7 @@ namespace CargoPilot.Tests
                 new TIls { Airport = "KSEA", Ident = "ISNQ", FreqMHz = 111.70 }, new TIls { Airport = "KBFI", Ident = "IBFI", FreqMHz = 110.90 },
                 new TIls { Airport = "KPAE", Ident = "IPAE", FreqMHz = 109.30 }, new TIls { Airport = "KPDX", Ident = "IPDX", FreqMHz = 111.30 },
                 new TIls { Airport = "KGEG", Ident = "IGEG", FreqMHz = 110.30 }, new TIls { Airport = "KBOI", Ident = "IBOI", FreqMHz = 109.90 },
-                new TIls { Airport = "KSFO", Ident = "ISFO", FreqMHz = 109.55 }, new TIls { Airport = "KLAX", Ident = "ILAX", FreqMHz = 111.10 },
+                new TIls { Airport = "KSFO", Ident = "ISFO", FreqMHz = 109.55 }, new TIls { Airport = "KMRY", Ident = "IMRY", FreqMHz = 110.70 }, new TIls { Airport = "KLAX", Ident = "ILAX", FreqMHz = 111.10 },
             };
             // the add-on layer takes Boeing Field's short runway away and adds a cargo ramp
             TAirport bfi = Apt("KBFI", "Boeing Fld King Co Intl", "Seattle", "Washington", 47.5300, -122.3020, 6).Park(5, 30, 3);

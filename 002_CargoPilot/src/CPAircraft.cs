@@ -49,7 +49,7 @@ class CPAircraft : ICloneable
     /// Reads an aircraft.cfg. What the file does not hold is derived from what it holds: fuel
     /// weighs 6 lbs per gallon; the engines burn 4 % of the maximum gross weight per hour; the range
     /// is the cruise speed times the hours the usable fuel lasts; the cruise altitude is 100 ft per
-    /// knot of cruise speed, at most 37000 ft; the base price is 50 per lb of maximum gross weight.
+    /// knot of cruise speed, at most 37000 ft; the base price is 30 per lb of maximum gross weight.
     /// </summary>
     public CPAircraft(string cfgFile) : this()
     {
@@ -91,7 +91,7 @@ class CPAircraft : ICloneable
         cstmFuelConsumption = (int)(maxGross * 0.04);
         cstmRange = cstmFuelConsumption > 0 ? (int)(cstmCrzSpeed * (double)cstmFuelCapacityLbs / cstmFuelConsumption) : 0;
         cstmCrzAlt = Math.Min(cstmCrzSpeed * 100, 37000);
-        _priceBase = maxGross * 50;
+        _priceBase = maxGross * 30;
         _payloadMax = Math.Max(0, maxGross - empty - cstmFuelCapacityLbs - CPConstants.pilotWeightLbs);
     }
 
