@@ -264,7 +264,8 @@ class CPWeather
 
         // build start info
         ProcessStartInfo wxExeInfo = new ProcessStartInfo(wxExe);
-        wxExeInfo.WorkingDirectory = wxFolder;
+        // MONO_IOMAP leaves a working directory's backslashes as they are; on Windows this changes nothing
+        wxExeInfo.WorkingDirectory = wxFolder.Replace('\\', Path.DirectorySeparatorChar);
         wxExeInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
 

@@ -650,7 +650,8 @@ namespace CPilot
             {
                 // Only folders named in the "name--companyName" form are listed; other folders are
                 // skipped without a message.
-                string inStr = thisProfileDir.ToString();
+                // the folder's name, which ToString gives on Windows and Mono does not
+                string inStr = thisProfileDir.Name;
                 string outStr;
                 if (profileQualifierToDisplayLine(inStr, out outStr))
                 {

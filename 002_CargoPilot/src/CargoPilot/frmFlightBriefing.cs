@@ -46,7 +46,7 @@ namespace CargoPilot
             if (File.Exists(wx))
                 copy(wx, FileMgr.getFilename(FileMgr.FileType.FSWXFile));
             if (CPConstants.FSautostart)
-                Process.Start(new ProcessStartInfo(FileMgr.getFilename(FileMgr.FileType.FSExe)) { WorkingDirectory = FileMgr.getPath(FileMgr.DirType.FSDir) });
+                Process.Start(new ProcessStartInfo(FileMgr.getFilename(FileMgr.FileType.FSExe)) { WorkingDirectory = FileMgr.getPath(FileMgr.DirType.FSDir).Replace('\\', Path.DirectorySeparatorChar) });
             goBack();
         }
 
