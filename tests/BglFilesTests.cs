@@ -94,7 +94,7 @@ namespace CargoPilot.Tests
 
             // a changed file is parsed again and its cache renewed
             string world = Path.Combine(root, "World/Scenery/world.bgl");
-            BglWriter.Write(world, new[] { new TAirport { Icao = "KPAE", Name = "Snohomish Co", City = "Everett", Country = "United States", Lat = 47.9, Lon = -122.28 }.Rwy(16, 0, 9000) }, new TIls[0], true);
+            BglWriter.Write(world, new[] { new TAirport { Icao = "KPAE", Name = "Snohomish Co", City = "Everett", Country = "United States", Lat = 47.9, Lon = -122.28 }.Rwy(16, 0, 9000), Seattle().Rwy(13, 4, 5000) }, new TIls[0], true);
             File.SetLastWriteTimeUtc(world, DateTime.UtcNow.AddMinutes(1));
             DirAirportData changed = Load(BglFiles.LoadMode.ReadCacheChecked);
             Assert.Contains(ok, f => f.EndsWith("world.bgl"));
@@ -105,6 +105,9 @@ namespace CargoPilot.Tests
             DirAirportData unchecked_ = Load(BglFiles.LoadMode.ReadCacheUnchecked, Path.Combine(root, "missing.cfg"));
             Assert.Equal(new[] { "KPAE", "KSEA" }, unchecked_.Keys.ToArray());
             Assert.Equal("Everett", unchecked_["KPAE"].city);
+            // the upper layer's delete of 13/31 holds, as in the checked load
+            Assert.Equal(new[] { "14", "32" }, changed["KSEA"].RwyIx.Keys.ToArray());
+            Assert.Equal(changed["KSEA"].RwyIx.Keys, unchecked_["KSEA"].RwyIx.Keys);
         }
 
         [Fact]

@@ -242,6 +242,7 @@ namespace BglAnalyser
             if (di.Exists == false)
                 return;
             FileInfo[] files = di.GetFiles("*.bin");
+            Array.Sort(files, (a, b) => string.CompareOrdinal(a.Name, b.Name)); // name order, as Windows lists them: lower layers first
             foreach (FileInfo file in files)
             {
                 string cacheFilename = file.FullName;
