@@ -59,6 +59,8 @@ namespace CargoPilot.Tests
         [Fact]
         public void LoadsActiveAreasInLayerOrderWithNamesIlsParkingAndDeletes()
         {
+            // a later file that defines runway 16 again, with no delete record, merges without an error
+            BglWriter.Write(Path.Combine(root, "Addon/Scenery/addon2.bgl"), new[] { Seattle().Rwy(16, 0, 11900, "ISNQ") }, new TIls[0], false);
             DirAirportData airports = Load(BglFiles.LoadMode.ReadFiles);
 
             Assert.Equal(new[] { "KBFI", "KSEA" }, airports.Keys.ToArray());

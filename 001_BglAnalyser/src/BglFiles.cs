@@ -431,22 +431,25 @@ namespace BglAnalyser
         private static void saveCacheFile(string cacheFilename, FileInfo[] files, DirAirportData airports, DirNamelist namelist, DirIls ilsData)
         {
             // dump out to bin file
-            FileStream stream = null;
+            MemoryStream stream = null;
             BinaryWriter writer = null;
             BglDirInfo dirInfo = new BglDirInfo(files);
             try
             {
-                // FileMode.Create truncates an existing cache file.
-                stream = new FileStream(cacheFilename, FileMode.Create, FileAccess.Write);
+                stream = new MemoryStream();
                 writer = new BinaryWriter(stream);
                 dirInfo.dump(writer);
                 airports.dump(writer);
                 namelist.dump(writer);
                 ilsData.dump(writer);
+                // Overwrites an existing cache file in one piece, so a failed write ends here.
+                File.WriteAllBytes(cacheFilename, stream.ToArray());
             }
             catch (Exception ex)
             {
-                throw ex; // just forward
+                // reported like a file's failure, so the folders after it are still loaded
+                if (_fileException != null)
+                    _fileException(cacheFilename, ex.Message);
             }
             finally
             {

@@ -111,9 +111,8 @@ namespace BglAnalyser
 
             foreach (KeyValuePair<string, BglRunwayData> runway in newValue.runwayList)
             {
-                // SortedDictionary.Add throws if a runway ident is still present after the
-                // deletes.
-                oldValue.runwayList.Add(runway.Key, runway.Value);
+                // A runway ident still present after the deletes is replaced by the later file's.
+                oldValue.runwayList[runway.Key] = runway.Value;
             }
 
             foreach (BglParkingData park in newValue.ParkIx)
