@@ -24,9 +24,9 @@ namespace CargoPilot.Tests
         /// The log the tracker module writes: what the flight plan named, the times at the gate,
         /// takeoff and landing (at the destination, an hour after takeoff), fuel, slew, sink rate,
         /// then ten blocks of stress readings (label, count, duration and value pairs), the seventh
-        /// being overspeed.
+        /// being overspeed. The landing may lie north (or south) of the destination's point.
         /// </summary>
-        public static void WriteTrackerLog(string profile, double sinkRate, int overspeedSeconds)
+        public static void WriteTrackerLog(string profile, double sinkRate, int overspeedSeconds, double landingNorthNm = 0)
         {
             CultureInfo en = CultureInfo.InvariantCulture;
             CPAirport dest = CPPlayer.PlayerCargoIx.destApt;
@@ -38,7 +38,7 @@ namespace CargoPilot.Tests
             time(takeoff.AddMinutes(-20)); log.AddRange(new[] { "", "" });
             time(takeoff.AddMinutes(-20)); log.AddRange(new[] { "", "" });
             time(takeoff); log.AddRange(new[] { CPPlayer.PlayerCargoIx.depApt.lat.ToString(en), CPPlayer.PlayerCargoIx.depApt.lon.ToString(en), "800", "", "" });
-            time(landing); log.AddRange(new[] { dest.lat.ToString(en), dest.lon.ToString(en), "800", "", "" });
+            time(landing); log.AddRange(new[] { (dest.lat + landingNorthNm / 60).ToString(en), dest.lon.ToString(en), "800", "", "" });
             log.AddRange(new[] { "3600", "", "", "100.5", "95", "60", "58", "", "", "", "0", sinkRate.ToString(en), "1" });
             for (int block = 0; block < 10; block++)
             {

@@ -141,6 +141,11 @@ namespace CargoPilot.Tests
         public void TrackerLogIsDebriefedIntoDamagesFeesAndGrandTotal()
         {
             Game.NewCompany("Cessna", "KAWO");
+            // an add-on puts San Francisco's runway 1/19 2.5 NM north of the airport's point
+            TAirport sfo = new TAirport { Icao = "KSFO", Lat = 37.6189, Lon = -122.3750 }.Rwy(1, 4, 7650);
+            sfo.Runways[0].Lat += 2.5 / 60;
+            BglWriter.Write(Path.Combine(Game.FS, "Addon Scenery/Scenery/KSFO.bgl"), new[] { sfo }, new TIls[0], false);
+            CPAirportList.loadAirports();
             Flights.Create("KSFO");
             Flights.WriteTrackerLog(Game.Prefix, -2500, 30);
 
@@ -156,6 +161,12 @@ namespace CargoPilot.Tests
             Assert.True(debriefing.pCargoDamaged > 0);
             Assert.Contains(lines, l => l.StartsWith("GRAND TOTAL") && l.EndsWith(CPStrings.localCurrency(debriefing.flightGrandTotal)));
             Assert.Contains(lines, l => l.StartsWith("Undercarriage"));
+
+            // 1.8 NM south, off both runways but nearer than the far runway, is still the airport
+            Flights.WriteTrackerLog(Game.Prefix, -1000, 0, -1.8);
+            debriefing = new CPDebriefing();
+            Assert.True(debriefing.generate(ref lines));
+            Assert.True(debriefing.inAirportLanding);
 
             // a log of another profile is refused
             Flights.WriteTrackerLog("Other--Company", 0, 0);

@@ -167,6 +167,11 @@ namespace CargoPilot.Tests
 
             Assert.Equal(CP.ProfileStatus.Initial, CPPlayer.flightStatus);
             Assert.Equal("KSFO", CPPlayer.PlayerFlightlog.entryIx[1].destICAO);
+            // a save that fails on an entry with no aircraft leaves the saved logbook whole
+            CPPlayer.PlayerFlightlog.addEntry(new GalbeZa.FlightSim.CPFlightlog.logEntry(DateTime.Now, DateTime.Now, TimeSpan.Zero, "KSFO", "KAWO", null, 1));
+            CPPlayer.PlayerFlightlog.save(CPPlayer.filePrefix);
+            CPPlayer.PlayerFlightlog.init(CPPlayer.filePrefix);
+            Assert.Equal("KSFO", CPPlayer.PlayerFlightlog.entryIx.Values.Single().destICAO);
             CPPlayer.PlayerFinances.cashflow.load(CPPlayer.filePrefix);
             Assert.Equal(CPPlayer.PlayerCargoIx.priceTotal, CPPlayer.PlayerFinances.cashflow.cashflowIx.Values.Single().income_Cargo);
             Assert.Equal(1 - CPConstants.mechanicalWearPerFlight, CPPlayer.PlayerAcftIx[0].acSystemCondition[0].condition, 6);

@@ -398,10 +398,10 @@ class CPConfig
       FileMgr.FileType.CPMessagesINI, CPConstants.language
     );
     // If the chosen language has no message file, the language switches to English. This change is
-    // also written to CPConstants, so save stores "English".
+    // also written to CPConstants and to the setting that apply copies, so save stores "English".
     if (!File.Exists(msgFileName))
     {
-      CPConstants.language = "English";
+      CPConstants.language = language = "English";
       msgFileName = FileMgr.getFilename(
         FileMgr.FileType.CPMessagesINI, CPConstants.language
       );

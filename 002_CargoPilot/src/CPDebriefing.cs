@@ -844,7 +844,7 @@ internal class CPDebriefing
         foreach (CPRunway rwy in apt.RwyIx.Values)
         {
             //check for max runway radius to determine airport tolerance for landing
-            airportRadius = Max(1, CPFlightplan.GCDistance(apt.lat, apt.lon, rwy.lat, rwy.lon)); //in NM
+            airportRadius = Max(airportRadius, Max(1, CPFlightplan.GCDistance(apt.lat, apt.lon, rwy.lat, rwy.lon))); //in NM
 
             //check for landing on runway: tolerance: 75% of runway length from touch down
             distanceToAirport = CPFlightplan.GCDistance(landingLat, landingLon, rwy.lat, rwy.lon);
@@ -965,7 +965,7 @@ internal class CPDebriefing
         dateFlight = (dateFlight + strMth).PadLeft(9);
         OutList.Add(thisEntry + dateFlight);
         string flightNo = CPPlayer.callsign + flightNumber;
-        thisEntry = MsgMgr.getMsg("Debriefing_Flight");
+        thisEntry = MsgMgr.getMsg("Debriefing_Flight") + " " + flightNo;
         thisEntry = thisEntry.ToUpper().PadRight(40);
         string flightRoute = dep_ID + "-" + dest_ID;
         flightRoute = flightRoute.ToUpper().PadLeft(19);

@@ -183,7 +183,7 @@ class CPStrings
         temp1 = (int)(Math.Abs(iLatRem));
         double iLatInt_ = Math.Round((Math.Abs(iLatRem) - temp1) * 60, 4);
         temp2 = (int)Math.Abs(iLatInt_);
-        temp3 = (int)((iLatInt_ - temp2) * 10000);
+        temp3 = (int)Math.Round((iLatInt_ - temp2) * 10000);
 
         latStr = latDir + iLatInt.ToString("D3") + "* " + temp1.ToString("D2") + "' " +
                  temp2.ToString("D2") + "." + temp3.ToString("D4") + @"""";
@@ -207,7 +207,7 @@ class CPStrings
         temp1 = (int)(Math.Abs(iLonRem));
         double iLonInt_ = Math.Round((Math.Abs(iLonRem) - temp1) * 60, 4);
         temp2 = (int)Math.Abs(iLonInt_);
-        temp3 = (int)((iLonInt_ - temp2) * 10000);
+        temp3 = (int)Math.Round((iLonInt_ - temp2) * 10000);
 
         lonStr = lonDir + iLonInt.ToString("D3") + "* " + temp1.ToString("D2") + "' " +
                  temp2.ToString("D2") + "." + temp3.ToString("D4") + @"""";

@@ -276,10 +276,11 @@ class CPWeather
             // The timeout constant is in seconds; WaitForExit takes milliseconds.
             if (!wxProc.WaitForExit(CPConstants.wxTimeout * 1000))
             {
-                // On timeout the process is asked to close its main window and is not waited for
-                // again; the code then goes on to copy whatever output exists.
-                wxProc.CloseMainWindow();
+                // On timeout the process is ended, as its hidden window cannot be asked to close;
+                // the code then goes on to copy whatever output exists.
+                wxProc.Kill();
             }
+            wxProc.Dispose();
         } // try
         catch (Exception ex)
         {

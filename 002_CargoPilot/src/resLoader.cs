@@ -62,10 +62,9 @@ public class resLoader
         String[] names = asm.GetManifestResourceNames();
         foreach (String name in names)
         {
-            // A plain suffix match with the ordinal, case-sensitive rule of EndsWith. The first
-            // name in list order wins, so "logo.jpg" would also match "biglogo.jpg" if that name
-            // comes earlier.
-            if (name.EndsWith(resName))
+            // The whole name, or its last part after a namespace's dot, with the ordinal,
+            // case-sensitive rule of EndsWith, so "logo.jpg" does not match "biglogo.jpg".
+            if (name == resName || name.EndsWith("." + resName))
             {
                 fullName = name;
                 break;

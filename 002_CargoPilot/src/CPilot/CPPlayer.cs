@@ -565,10 +565,9 @@ namespace CPilot
             foreach (int thisSystemIx in systemsIx)
             {   
                double thisPrice = thisRepairAc.systemRepairPrice(thisSystemIx);
-               // Systems are checked one by one against the balance, which is not reduced until
-               // the single combined expense at the end, so together they can cost more than the
-               // balance.
-               if (thisPrice <= PlayerFinances.balanceEnd && thisPrice != 0) 
+               // Systems are checked one by one against the balance less the systems repaired
+               // before them, as the combined expense is only booked at the end.
+               if (thisPrice <= PlayerFinances.balanceEnd - thisTotRepairAmt && thisPrice != 0) 
                {
                     thisTotRepairAmt += thisRepairAc.repairSystem(thisSystemIx);
                 }
@@ -590,7 +589,7 @@ namespace CPilot
        		try
        		{
        			string fPathName = FileMgr.getFilename(FileMgr.FileType.CPCompanyDat, playerFilePrefix);
-                FileStream fStream = new FileStream(fPathName, FileMode.Create);
+                MemoryStream fStream = new MemoryStream();
                 BinaryWriter dataFile = new BinaryWriter(fStream);
        			
                 dataFile.Write(callsign);												// Save data
@@ -601,6 +600,7 @@ namespace CPilot
                 dataFile.Write(gameTime.ToBinary());
                 
                 
+                File.WriteAllBytes(fPathName, fStream.ToArray());   // in one piece, so a failed save leaves the old file
                 dataFile.Close();														// Finish
                 fStream.Close();
                 
@@ -618,7 +618,7 @@ namespace CPilot
            	try
            	{
                    // Fields must be read in the same order and types that saveCompany writes them.
-                   FileStream fStream = new FileStream(fPathName, FileMode.Open);
+                   MemoryStream fStream = new MemoryStream(File.ReadAllBytes(fPathName));
                    BinaryReader dataFile = new BinaryReader(fStream);
 
                    callsign = dataFile.ReadString();										// Load data
@@ -668,7 +668,7 @@ namespace CPilot
             try
             {
                 string fPathName = FileMgr.getFilename(FileMgr.FileType.CPAircraftDat, playerFilePrefix);
-                FileStream fStream = new FileStream(fPathName, FileMode.Create);
+                MemoryStream fStream = new MemoryStream();
                 BinaryWriter dataFile = new BinaryWriter(fStream);
 
                
@@ -695,6 +695,7 @@ namespace CPilot
                     dataFile.Write(thisAcft.cstmWingspan);
                 }
 
+                File.WriteAllBytes(fPathName, fStream.ToArray());   // in one piece, so a failed save leaves the old file
                 dataFile.Close();														// finish
                 fStream.Close();               
 
@@ -707,7 +708,7 @@ namespace CPilot
        	public static void loadAircraft(string playerFilePrefix) 
        	{
             string fPathName;
-            FileStream fStream;
+            MemoryStream fStream;
             BinaryReader dataFile;
             
             PlayerAcftIx.Clear();
@@ -718,7 +719,7 @@ namespace CPilot
 
             try
             {
-                fStream = new FileStream(fPathName, FileMode.Open);
+                fStream = new MemoryStream(File.ReadAllBytes(fPathName));
                 dataFile = new BinaryReader(fStream);
 
                 int b = dataFile.ReadInt32();												// load data
@@ -815,7 +816,7 @@ namespace CPilot
        	public static void loadAirports(string playerFilePrefix) 
        	{
             string fPathName;
-            FileStream fStream;
+            MemoryStream fStream;
             BinaryReader dataFile;
 
             PlayerAptIx.Clear();
@@ -824,7 +825,7 @@ namespace CPilot
             
             try
             {
-                fStream = new FileStream(fPathName, FileMode.Open);
+                fStream = new MemoryStream(File.ReadAllBytes(fPathName));
                 dataFile = new BinaryReader(fStream);
                     
                 {
@@ -871,18 +872,19 @@ namespace CPilot
             try
             {
                 string fPathName = FileMgr.getFilename(FileMgr.FileType.CPAirportsDat, playerFilePrefix);
-                FileStream fStream = new FileStream(fPathName, FileMode.Create);
+                MemoryStream fStream = new MemoryStream();
                 BinaryWriter dataFile = new BinaryWriter(fStream);
                 
                 dataFile.Write(PlayerAptIx.Count);
                 foreach (KeyValuePair<string, CPAirport> KV in PlayerAptIx)
                 {
                     dataFile.Write(KV.Value.ICAO);
-                    // Stores the leasing rate under the price field; loadAirports pays this value
-                    // back when the airport is gone.
-                    dataFile.Write((double)KV.Value.LeasingRate());
+                    // Stores the opening price; loadAirports pays this value back when the airport
+                    // is gone.
+                    dataFile.Write((double)KV.Value.priceOpen());
                 }
 
+                File.WriteAllBytes(fPathName, fStream.ToArray());   // in one piece, so a failed save leaves the old file
                 dataFile.Close();														// Finish
                 fStream.Close();
 
@@ -1402,7 +1404,7 @@ namespace CPilot
         {
 
             string fPathName = FileMgr.getFilename(FileMgr.FileType.CPPlayerCargoDat, playerFilePrefix);
-            FileStream fStream = new FileStream(fPathName, FileMode.Create);
+            MemoryStream fStream = new MemoryStream();
             BinaryWriter dataFile = new BinaryWriter(fStream);
 
             dataFile.Write(PlayerCargoIx.depApt.ICAO);
@@ -1414,6 +1416,7 @@ namespace CPilot
                 thisPck.save(ref dataFile);
             }
 
+            File.WriteAllBytes(fPathName, fStream.ToArray());   // in one piece, so a failed save leaves the old file
             dataFile.Close();														// Finish
             fStream.Close();
 
@@ -1440,7 +1443,7 @@ namespace CPilot
             {
                 return;
             }
-            FileStream fStream = new FileStream(fPathName, FileMode.Open);
+            MemoryStream fStream = new MemoryStream(File.ReadAllBytes(fPathName));
             BinaryReader dataFile = new BinaryReader(fStream);
             
             string depAptICAO = dataFile.ReadString();

@@ -198,9 +198,8 @@ namespace CargoPilot
             try
             {
                 string filename = FileMgr.getFilename(FileMgr.FileType.CPFinanceDat, playerFilePrefix);
-                // FileMode.Create truncates any existing file. A failure part-way leaves a partial
-                // file, and the empty catch reports nothing.
-                FileStream file = new FileStream(filename, FileMode.Create);
+                // A failure part-way leaves the file as it was, and the empty catch reports nothing.
+                MemoryStream file = new MemoryStream();
                 BinaryWriter btw = new BinaryWriter(file);
 
                 // write starting and ending balance
@@ -215,6 +214,7 @@ namespace CargoPilot
                     entry.Value.save(ref btw);
                 }
 
+                File.WriteAllBytes(filename, file.ToArray());   // in one piece, so a failed save leaves the old file
                 btw.Close();
                 file.Close();
             }
@@ -251,7 +251,7 @@ namespace CargoPilot
             string filename = FileMgr.getFilename(FileMgr.FileType.CPFinanceDat, playerFilePrefix);
             try
             {
-                FileStream file = new FileStream(filename, FileMode.Open);
+                MemoryStream file = new MemoryStream(File.ReadAllBytes(filename));
                 BinaryReader btr = new BinaryReader(file);
 
                 // read starting and ending balance
@@ -317,7 +317,7 @@ namespace CargoPilot
                 {
                     try
                     {
-                        FileStream file = new FileStream(filename, FileMode.Open);
+                        MemoryStream file = new MemoryStream(File.ReadAllBytes(filename));
                         BinaryReader btr = new BinaryReader(file);
 
                         // read number of report entries
@@ -366,7 +366,7 @@ namespace CargoPilot
             internal void save(string playerFilePrefix)
             {
                 string filename = FileMgr.getFilename(FileMgr.FileType.CPFinanceCashflow, playerFilePrefix);
-                FileStream file = new FileStream(filename, FileMode.Create);
+                MemoryStream file = new MemoryStream();
                 BinaryWriter btw = new BinaryWriter(file);
 
                 // save number of cashflow entries
@@ -378,6 +378,7 @@ namespace CargoPilot
                     entry.Value.save(ref btw);
                 }
 
+                File.WriteAllBytes(filename, file.ToArray());   // in one piece, so a failed save leaves the old file
                 btw.Close();
                 file.Close();
             }
@@ -535,7 +536,7 @@ namespace CargoPilot
                 {
                     try
                     {
-                        FileStream file = new FileStream(filename, FileMode.Open);
+                        MemoryStream file = new MemoryStream(File.ReadAllBytes(filename));
                         BinaryReader btr = new BinaryReader(file);
                         // read number of report entries
                         int totalEntries = btr.ReadInt32();
@@ -595,7 +596,7 @@ namespace CargoPilot
                 try
                 {
                     string filename = FileMgr.getFilename(FileMgr.FileType.CPFinanceWeeklyReport, playerFilePrefix);
-                    FileStream file = new FileStream(filename, FileMode.Create);
+                    MemoryStream file = new MemoryStream();
                     BinaryWriter btw = new BinaryWriter(file);
 
                     // save number of report entries
@@ -611,6 +612,7 @@ namespace CargoPilot
                         entry.Value.save(ref btw);
                     }
 
+                    File.WriteAllBytes(filename, file.ToArray());   // in one piece, so a failed save leaves the old file
                     btw.Close();
                     file.Close();
                 }

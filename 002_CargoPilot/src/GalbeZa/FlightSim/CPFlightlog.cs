@@ -186,10 +186,9 @@ namespace GalbeZa.FlightSim
             try
             {
                 string fileName = FileMgr.getFilename(FileMgr.FileType.CPFlightlog, playerFilePrefix);
-                // FileMode.Create truncates the existing file before writing; if writing fails
-                // midway, the catch swallows the error and a partial file remains, which load then
-                // replaces with an empty logbook.
-                FileStream fs = new FileStream(fileName, FileMode.Create);
+                // Written in memory first and to the file in one piece, so a save that fails
+                // midway leaves the logbook saved before whole.
+                MemoryStream fs = new MemoryStream();
                 BinaryWriter bw = new BinaryWriter(fs);
                 // Count is written first so load knows how many entries follow.
                 bw.Write(entryIx.Count);
@@ -198,6 +197,7 @@ namespace GalbeZa.FlightSim
                 {
                     item.Value.save(ref bw);
                 }
+                File.WriteAllBytes(fileName, fs.ToArray());
                 
                 bw.Close();
                 fs.Close();
