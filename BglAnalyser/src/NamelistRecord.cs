@@ -120,4 +120,66 @@ namespace BglAnalyser
         }
     }
 
+    /// <summary>
+    /// Header of a name list record; counts and offsets locate the region, country, state, city,
+    /// airport and ICAO tables.
+    /// </summary>
+    internal class NamelistRecordHeader
+    {
+        ushort  _id;
+        ushort _nrRegions;
+        ushort _nrContries;
+        ushort _nrStates;
+        ushort _nrCities;
+        ushort _nrAiports;
+        ushort _nrIcaos;
+        uint _offsetRegions;
+        uint _offsetContries;
+        uint _offsetStates;
+        uint _offsetCities;
+        uint _offsetAiports;
+        uint _offsetIcaos;
+    
+        public NamelistRecordHeader(BinaryReader reader)
+        {
+            decompile(reader);
+        }
+        protected  void decompile(BinaryReader reader)
+        {
+            // The record must carry id 39, otherwise the stream is not positioned at a name list
+            // and a FileLoadException is thrown.
+            _id = reader.ReadUInt16();
+            if (_id != 39)
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + ((ushort)39).ToString("X04"), "0x" + _id.ToString("X04")));
+        
+            // The four skipped bytes keep the following reads aligned to the count fields.
+            reader.BaseStream.Seek(4, SeekOrigin.Current); // skip record size & header size            
+            _nrRegions = reader.ReadUInt16();
+            _nrContries = reader.ReadUInt16();
+            _nrStates = reader.ReadUInt16();
+            _nrCities = reader.ReadUInt16();
+            _nrAiports = reader.ReadUInt16();
+            _nrIcaos = reader.ReadUInt16();
+            // The offsets are kept as read; callers decide what base they are relative to.
+            _offsetRegions = reader.ReadUInt32();
+            _offsetContries =  reader.ReadUInt32();
+            _offsetStates = reader.ReadUInt32();
+            _offsetCities= reader.ReadUInt32();
+            _offsetAiports = reader.ReadUInt32();
+            _offsetIcaos = reader.ReadUInt32();
+        }
+
+        public ushort nrRegions {  get { return _nrRegions; } }
+        public ushort nrContries {  get { return _nrContries; } }
+        public ushort nrStates {  get { return _nrStates; } }
+        public ushort nrCities {  get { return _nrCities; } }
+        public ushort nrAiports {  get { return _nrAiports; } }
+        public ushort nrIcaos {  get { return _nrIcaos; } }
+        public uint offsetRegions {  get { return _offsetRegions; } }
+        public uint offsetContries {  get { return _offsetContries; } }
+        public uint offsetStates { get { return _offsetStates; } }
+        public uint offsetCities { get { return _offsetCities; } }
+        public uint offsetAiports { get { return _offsetAiports; } }
+        public uint offsetIcaos { get { return _offsetIcaos; } }
+    }
 }
