@@ -22,7 +22,7 @@ namespace BglAnalyser
         {
             _id = reader.ReadUInt16();
             if (_id != 51)
-                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + ((ushort)51).ToString("X02"), "0x" + _id.ToString("X02")));
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + 51.ToString("X02"), "0x" + _id.ToString("X02")));
             _size = reader.ReadUInt32();
             _deleteFlags=reader.ReadUInt16();
             // Only a byte, so at most 255 runways per record.

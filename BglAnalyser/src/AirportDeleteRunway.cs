@@ -32,22 +32,14 @@ namespace BglAnalyser
         {
             get
             {
-                string str;
-
-                str = BglRunwayData.genIdent(this.primaryRunwayNumber, this.primaryRunwayDesignator);
-
-                return (str);
+                return BglRunwayData.genIdent(this.primaryRunwayNumber, this.primaryRunwayDesignator);
             }
         }
         public string secondaryIdent
         {
             get
             {
-                string str;
-
-                str = BglRunwayData.genIdent(this.secondaryRunwayNumber, this.secondaryRunwayDesignator);
-
-                return (str);
+                return BglRunwayData.genIdent(this.secondaryRunwayNumber, this.secondaryRunwayDesignator);
             }
         }
 

@@ -27,7 +27,7 @@ namespace BglAnalyser
         {
             _id = _reader.ReadUInt16();
             if (_id != 27)
-                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + ((ushort)27).ToString("X02"), "0x" + _id.ToString("X02")));
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + 27.ToString("X02"), "0x" + _id.ToString("X02")));
             _size = _reader.ReadUInt32();
             _nrParkings = _reader.ReadUInt16();
         }
@@ -39,9 +39,7 @@ namespace BglAnalyser
         {
             for (int i = 0; i < nrParkings; i++)
             {
-                AirportParkingSubRecord airparksubr = new AirportParkingSubRecord(_reader);
-                BglParkingData bpd = new BglParkingData(airparksubr);
-                parkingList.Add(bpd);
+                parkingList.Add(new BglParkingData(new AirportParkingSubRecord(_reader)));
             }
         }
         public ushort id { get { return _id; } }

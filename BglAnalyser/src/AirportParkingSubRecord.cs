@@ -40,11 +40,7 @@ namespace BglAnalyser
             // Airline codes are zero-terminated strings that are skipped only to leave the reader
             // after the record.
             for (int loop = 0; loop < _nrAirlineCodes; loop++)
-            {
-                char chChar;
-
-                while ((chChar = reader.ReadChar()) != (char)0x00) ;
-            }
+                while (reader.ReadChar() != (char)0x00) ;
         }
 
         public UInt16 parkingNumber

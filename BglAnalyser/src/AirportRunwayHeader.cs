@@ -36,15 +36,7 @@ namespace BglAnalyser
             // The record must start with tag 0x0004, otherwise the stream is not positioned on a
             // runway.
             if (_id != 0x0004)
-            {
-                String str;
-
-                str = BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + (0x0004).ToString("X02"), "0x" + _id.ToString("X02"));
-
-                FileLoadException flEx = new FileLoadException(str);
-
-                throw flEx;
-            }
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + (0x0004).ToString("X02"), "0x" + _id.ToString("X02")));
 
             _size = reader.ReadUInt32();
             _surface = (BglRunwayData.Surface)reader.ReadUInt16();

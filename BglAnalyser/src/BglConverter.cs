@@ -6,60 +6,36 @@ namespace BglAnalyser
     {
         public static int metersToFeet(float meters)
         {
-            int feet;
-
             // Truncates toward zero, so 10 m gives 32 ft (32.8084) and negative values round up
             // toward zero.
-            feet = (int)(meters * 3.28084);
-
-            return feet;
+            return (int)(meters * 3.28084);
         }
 
         public static float feetToMeters(int feet)
         {
-            float meters;
-
-            meters = (float)((double)feet / 3.28084);
-
-            return meters;
+            return (float)(feet / 3.28084);
         }
 
         public static double longitude(int bglLon)
         {
-            double lon;
-
             // Maps 0..0x30000000 onto -180..+180 degrees; 0x18000000 gives 0.0.
-            lon = ((double)bglLon * 360.0 / (double)0x30000000) - 180.0;
-
-            return lon;
+            return (bglLon * 360.0 / 0x30000000) - 180.0;
         }
 
         public static double latitude(int bglLat)
         {
-            double lat;
-
             // Latitude runs downward: 0 is +90, 0x10000000 is 0.0, 0x20000000 is -90.
-            lat = 90.0 - ((double)bglLat * 180.0 / (double)0x20000000);
-
-            return lat;
+            return 90.0 - (bglLat * 180.0 / 0x20000000);
         }
 
         public static double elevation(int bglAlt)
         {
-            double alt;
-
-            alt = bglAlt / 1000.0;
-
-            return alt;
+            return bglAlt / 1000.0;
         }
 
         public static double frequency(int bglFreq)
         {
-            double freq;
-
-            freq = bglFreq / 1000000.0;
-
-            return freq;
+            return bglFreq / 1000000.0;
         }
 
         /// <summary>

@@ -210,9 +210,7 @@ namespace BglAnalyser
 					// runway without a frequency.
 					try
 					{
-						string key1 = ICAO + "_" + r.Value.ilsICAO;
-						double freq1 = ilsData[key1].frequency;
-						r.Value.ilsFrequency = freq1;
+						r.Value.ilsFrequency = ilsData[ICAO + "_" + r.Value.ilsICAO].frequency;
 					}
 					catch 
 					{

@@ -25,17 +25,12 @@ namespace BglAnalyser
             this._deleteAllRunways = stream.ReadBoolean();
             this._deleteAllTaxiways = stream.ReadBoolean();
 
-            int count;
-
-            count = stream.ReadInt32();
+            int count = stream.ReadInt32();
 
             for (int loop = 0; loop < count; loop++)
             {
-                string str;
-
-                str = stream.ReadString();
                 // Appends to the initialised list, so loading starts from empty.
-                this._runwaysToDelete.Add(str);
+                this._runwaysToDelete.Add(stream.ReadString());
             }
         }
 

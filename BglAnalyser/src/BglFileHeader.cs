@@ -29,25 +29,15 @@ namespace BglAnalyser
             _bglId = _reader.ReadUInt16();
 
             if (!this.isValid)
-            {
-                String str;
-
-                str = BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + bglId_valid.ToString("X04"), "0x" + _bglId.ToString("X04"));
-
-                FileLoadException flEx = new FileLoadException(str);
-
-                throw flEx;
-            }
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + bglId_valid.ToString("X04"), "0x" + _bglId.ToString("X04")));
 
             _reader.BaseStream.Seek(2, SeekOrigin.Current);
 
             _size  = _reader.ReadUInt32();
             if (_size < size_valid_min || _size > size_valid_max)
             {
-                String str;
-
                 // Reports only the maximum, though any size from 0x34 to 0x38 is accepted.
-                str = BglFile.getExceptionStrExpectedFound(this, "header size", "0x" + size_valid_max.ToString("X04"), "0x" + _size.ToString("X04"));
+                String str = BglFile.getExceptionStrExpectedFound(this, "header size", "0x" + size_valid_max.ToString("X04"), "0x" + _size.ToString("X04"));
 
                 FileLoadException flEx = new FileLoadException(str);
 

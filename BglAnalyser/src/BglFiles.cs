@@ -137,7 +137,7 @@ namespace BglAnalyser
             ZenlavoUtils.TIniFile.TIni ini = new ZenlavoUtils.TIniFile.TIni(FSSceneryFile.FullName);
             // Large buffer so that long section lists are not cut short.
             ini.BufferLen = 32767;                  // allow for very long sections
-            Array fields = (Array)new string[0];
+            Array fields = new string[0];
             ini.ReadSections(ref fields);           // get section names
             foreach (string section  in fields)     // iterate for each section
             {
@@ -336,8 +336,8 @@ namespace BglAnalyser
                 return false;
 
             // check if bin file created, otherwise ignore cache waas wrong
-            FileInfo cacheDir = new FileInfo(cacheFilename);
-            if (!cacheDir.Exists)
+            FileInfo cacheFile = new FileInfo(cacheFilename);
+            if (!cacheFile.Exists)
                 return false;
 
             // check for same content
@@ -389,8 +389,8 @@ namespace BglAnalyser
             bool ret = true;
             
             // check if bin file created, otherwise ignore cache waas wrong
-            FileInfo cacheDir = new FileInfo(cacheFilename);
-            if (!cacheDir.Exists)
+            FileInfo cacheFile = new FileInfo(cacheFilename);
+            if (!cacheFile.Exists)
                 return false;
 
             FileStream stream = null;
@@ -400,7 +400,7 @@ namespace BglAnalyser
                 stream = new FileStream(cacheFilename, FileMode.Open, FileAccess.Read);
                 reader = new BinaryReader(stream);
                 // The directory info is read only to move the reader past it to the airport data.
-                BglDirInfo fileInfo = new BglDirInfo(reader); // skip unused storage
+                new BglDirInfo(reader); // skip unused storage
                 if (ret)
                 {
                     airports.load(reader);

@@ -25,22 +25,16 @@ namespace BglAnalyser
             {
                 return;
             }
- 
-            long backupPos;
 
             // Subsections are read at the section's offset; the position is restored so the caller
             // can go on reading section pointers in sequence.
-            backupPos = _reader.BaseStream.Position;
+            long backupPos = _reader.BaseStream.Position;
 
             _reader.BaseStream.Seek(_sectionPointer.offset, SeekOrigin.Begin);
 
             for (int loop = 0; loop < _sectionPointer.nrSectionHeaders; loop++)
             {
-                BglSubsection ss;
-
-                ss = new BglSubsection(_reader);
-
-                ss.extractAirportData(airports);
+                new BglSubsection(_reader).extractAirportData(airports);
             }
 
             _reader.BaseStream.Seek(backupPos, SeekOrigin.Begin);
@@ -54,19 +48,13 @@ namespace BglAnalyser
                 return;
             }
 
-            long backupPos;
-
-            backupPos = _reader.BaseStream.Position;
+            long backupPos = _reader.BaseStream.Position;
 
             _reader.BaseStream.Seek(_sectionPointer.offset, SeekOrigin.Begin);
 
             for (int loop = 0; loop < _sectionPointer.nrSectionHeaders; loop++)
             {
-                BglSubsection ss;
-
-                ss = new BglSubsection(_reader);
-
-                ss.extractIls(ilsData);
+                new BglSubsection(_reader).extractIls(ilsData);
             }
 
             _reader.BaseStream.Seek(backupPos, SeekOrigin.Begin);
@@ -80,19 +68,13 @@ namespace BglAnalyser
                 return;
             }
 
-            long backupPos;
-
-            backupPos = _reader.BaseStream.Position;
+            long backupPos = _reader.BaseStream.Position;
 
             _reader.BaseStream.Seek(_sectionPointer.offset, SeekOrigin.Begin);
 
             for (int loop = 0; loop < _sectionPointer.nrSectionHeaders; loop++)
             {
-                BglSubsection ss;
-
-                ss = new BglSubsection(_reader);
-
-                ss.extractNamelist(namelist);
+                new BglSubsection(_reader).extractNamelist(namelist);
             }
 
             _reader.BaseStream.Seek(backupPos, SeekOrigin.Begin);

@@ -24,8 +24,7 @@ namespace BglAnalyser
             _reader.BaseStream.Seek(header.offset, SeekOrigin.Begin);   // seek the start of the airport data
             for (int i = 0; i < header.nrRecords; i++)
             {
-                AirportRecord airr = new AirportRecord(_reader);  // build an airport record
-                BglAirportData ad = airr.extractAirportData();
+                BglAirportData ad = new AirportRecord(_reader).extractAirportData();  // build an airport record
                 // Add throws on a duplicate ICAO if DirAirportData keeps the Dictionary Add
                 // behaviour.
                 airports.Add(ad.ICAO, ad);
@@ -41,8 +40,7 @@ namespace BglAnalyser
             _reader.BaseStream.Seek(header.offset, SeekOrigin.Begin);   // seek the start of the ils data
             for (int i = 0; i < header.nrRecords; i++)
             {
-                IlsRecord ilsRec = new IlsRecord(_reader);  // get an ils record
-                IlsData ilsDat = ilsRec.extractIlsData();
+                IlsData ilsDat = new IlsRecord(_reader).extractIlsData();  // get an ils record
                 // Records that yield no data are skipped, not added as null.
                 if (ilsDat != null)
                     ilsData.Add(ilsDat.airport_ILS, ilsDat);
@@ -56,8 +54,7 @@ namespace BglAnalyser
 
             long startBytes = _reader.BaseStream.Position;                  // remember start of namelist section
             _reader.BaseStream.Seek(header.offset, SeekOrigin.Begin);   // seek the start of the namelist data
-            NamelistRecord nl = new NamelistRecord(_reader);  // get namelist
-            nl.extractNamelist(namelist);
+            new NamelistRecord(_reader).extractNamelist(namelist);  // get namelist
             _reader.BaseStream.Seek(startBytes, SeekOrigin.Begin);  // seek back to section start 
         }
     }

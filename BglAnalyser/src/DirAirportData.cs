@@ -15,9 +15,7 @@ namespace BglAnalyser
         {
             stream.Write(_id);
 
-            int count = Count;
-
-            stream.Write(count);
+            stream.Write(Count);
 
             foreach (KeyValuePair<string, BglAirportData> item in this)
             {
@@ -29,35 +27,17 @@ namespace BglAnalyser
 
         internal void load(BinaryReader stream)
         {
-            short id;
-
-            id = stream.ReadInt16();
+            short id = stream.ReadInt16();
 
             if (id != _id)
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02")));
+
+            int count = stream.ReadInt32();
+
+            for (int loop = 0; loop < count; loop++)
             {
-                String str;
-
-                str = BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02"));
-
-                FileLoadException flEx = new FileLoadException(str);
-
-                throw flEx;
-            }
-
-            int count;
-            int loop;
-
-            count = stream.ReadInt32();
-
-            for (loop = 0; loop < count; loop++)
-            {
-                String key;
-                BglAirportData value;
-
-                key = stream.ReadString();
-                value = new BglAirportData(stream);
-
-                this.Add(key, value);
+                String key = stream.ReadString();
+                this.Add(key, new BglAirportData(stream));
             }
         }
 
@@ -72,11 +52,7 @@ namespace BglAnalyser
                 // entry already existing
                 // => merge
 
-                BglAirportData current;
-
-                current = this[key];
-
-                mergeData(current, value);
+                mergeData(this[key], value);
  
                 return;
             }

@@ -16,9 +16,7 @@ namespace BglAnalyser
         {
             stream.Write(_id);
 
-            int count = Count;
-
-            stream.Write(count);
+            stream.Write(Count);
 
             foreach (BglDeleteData item in this)
             {
@@ -28,35 +26,18 @@ namespace BglAnalyser
 
         internal void load(BinaryReader stream)
         {
-            short id;
-
-            id = stream.ReadInt16();
+            short id = stream.ReadInt16();
 
             // A wrong tag means the cache is out of step with this layout, so loading stops rather
             // than misreading the rest.
             if (id != _id)
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02")));
+
+            int count = stream.ReadInt32();
+
+            for (int loop = 0; loop < count; loop++)
             {
-                String str;
-
-                str = BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02"));
-
-                FileLoadException flEx = new FileLoadException(str);
-
-                throw flEx;
-            }
-
-            int count;
-            int loop;
-
-            count = stream.ReadInt32();
-
-            for (loop = 0; loop < count; loop++)
-            {
-                BglDeleteData item;
-
-                item = new BglDeleteData(stream);
-
-                this.Add(item);
+                this.Add(new BglDeleteData(stream));
             }
         }
 

@@ -22,8 +22,7 @@ namespace BglAnalyser
         internal void dump(BinaryWriter stream)
         {
             stream.Write(_id);
-            int nrEntries = this.Count;
-            stream.Write(nrEntries);
+            stream.Write(Count);
             foreach (KeyValuePair<string, IlsData> item in this)
             {
                 stream.Write(item.Key);

@@ -16,9 +16,7 @@ namespace BglAnalyser
         {
             stream.Write(_id);
 
-            int count = Count;
-
-            stream.Write(count);
+            stream.Write(Count);
 
             foreach (KeyValuePair<string, string[]> item in this)
             {
@@ -36,45 +34,21 @@ namespace BglAnalyser
 
         internal void load(BinaryReader stream)
         {
-            short id;
-
-            id = stream.ReadInt16();
+            short id = stream.ReadInt16();
 
             if (id != _id)
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02")));
+
+            int count = stream.ReadInt32();
+
+            for (int loop = 0; loop < count; loop++)
             {
-                String str;
+                string key = stream.ReadString();
 
-                str = BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02"));
-
-                FileLoadException flEx = new FileLoadException(str);
-
-                throw flEx;
-            }
-
-            int count;
-            int loop;
-            int valueCnt;
-
-            count = stream.ReadInt32();
-
-            for (loop = 0; loop < count; loop++)
-            {
-                string key;
-
-                key = stream.ReadString();
-
-                valueCnt = stream.ReadInt32();
+                int valueCnt = stream.ReadInt32();
                 // Any other count means the cache does not match this layout.
                 if (valueCnt != NamelistRecord.NrValueStrings)
-                {
-                    String str;
-
-                    str = BglFile.getExceptionStrExpectedFound(this, "size of namelist", NamelistRecord.NrValueStrings.ToString(), valueCnt.ToString());
-
-                    FileLoadException flEx = new FileLoadException(str);
-
-                    throw flEx;
-                }
+                    throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "size of namelist", NamelistRecord.NrValueStrings.ToString(), valueCnt.ToString()));
                 string[] value = new string[NamelistRecord.NrValueStrings];
                 for (int curChild = 0; curChild < value.Length; curChild++)
                 {

@@ -15,9 +15,7 @@ namespace BglAnalyser
         {
             stream.Write(_id);
 
-            int count = Count;
-
-            stream.Write(count);
+            stream.Write(Count);
 
             foreach (BglParkingData item in this)
             {
@@ -27,34 +25,17 @@ namespace BglAnalyser
 
         internal void load(BinaryReader stream)
         {
-            short id;
-
-            id = stream.ReadInt16();
+            short id = stream.ReadInt16();
 
             // Mismatched tag stops the load so later data is not misread.
             if (id != _id)
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02")));
+
+            int count = stream.ReadInt32();
+
+            for (int loop = 0; loop < count; loop++)
             {
-                String str;
-
-                str = BglFile.getExceptionStrExpectedFound(this, "ID", "0x" + _id.ToString("X02"), "0x" + id.ToString("X02"));
-
-                FileLoadException flEx = new FileLoadException(str);
-
-                throw flEx;
-            }
-
-            int count;
-            int loop;
-
-            count = stream.ReadInt32();
-
-            for (loop = 0; loop < count; loop++)
-            {
-                BglParkingData item;
-
-                item = new BglParkingData(stream);
-
-                this.Add(item);
+                this.Add(new BglParkingData(stream));
             }
         }
     }

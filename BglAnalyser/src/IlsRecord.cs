@@ -59,7 +59,7 @@ namespace BglAnalyser
             _id = reader.ReadUInt16();
             // Id 19 marks an ILS record; any other id throws.
             if (_id != 19)
-                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + ((ushort)19).ToString("X04"), "0x" + _id.ToString("X04")));
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + 19.ToString("X04"), "0x" + _id.ToString("X04")));
 
             _size = reader.ReadUInt32();
             _type = (IlsRecord.IlsType)reader.ReadByte();

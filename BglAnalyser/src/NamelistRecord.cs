@@ -32,9 +32,7 @@ namespace BglAnalyser
             long hdrOffset = _reader.BaseStream.Position;
 
             // extract header
-            NamelistRecordHeader hdr;
-
-            hdr = new NamelistRecordHeader(_reader);
+            NamelistRecordHeader hdr = new NamelistRecordHeader(_reader);
 
             // extract stringlists
             _reader.BaseStream.Seek(hdrOffset + hdr.offsetRegions, SeekOrigin.Begin);
@@ -63,22 +61,14 @@ namespace BglAnalyser
 
                 NamelistRecordICAO icaoRec = new NamelistRecordICAO(_reader);
 
-                string iRegion = regions [icaoRec.indexRegion ];
-                string iCountry = countries[icaoRec.indexCountry];
-                string iState = states[icaoRec.indexState ];
-                string iCity = cities [icaoRec.indexCity ];
-                string iAirport = airports [icaoRec.indexAirport ];
-
-                string icao = icaoRec.icao;
-
-                values[0] = iRegion ;
-                values[1] = iCountry ;
-                values[2] = iState ;
-                values[3] = iCity ;
-                values[4] = iAirport ;
+                values[0] = regions[icaoRec.indexRegion];
+                values[1] = countries[icaoRec.indexCountry];
+                values[2] = states[icaoRec.indexState];
+                values[3] = cities[icaoRec.indexCity];
+                values[4] = airports[icaoRec.indexAirport];
 
                 // Duplicate codes keep the first entry, see DirNamelist.Add.
-                namelist.Add(icao, values);
+                namelist.Add(icaoRec.icao, values);
             }
         }
 
@@ -92,11 +82,7 @@ namespace BglAnalyser
 
             for (ushort loopOff = 0; loopOff < nrStrings; loopOff++)
             {
-                UInt32 curOffset;
-
-                curOffset = reader.ReadUInt32();
-
-                offsets.Add(curOffset);
+                offsets.Add(reader.ReadUInt32());
             }
 
             long stringOffset = reader.BaseStream.Position;
@@ -150,7 +136,7 @@ namespace BglAnalyser
             // and a FileLoadException is thrown.
             _id = reader.ReadUInt16();
             if (_id != 39)
-                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + ((ushort)39).ToString("X04"), "0x" + _id.ToString("X04")));
+                throw new FileLoadException(BglFile.getExceptionStrExpectedFound(this, "Id", "0x" + 39.ToString("X04"), "0x" + _id.ToString("X04")));
         
             // The four skipped bytes keep the following reads aligned to the count fields.
             reader.BaseStream.Seek(4, SeekOrigin.Current); // skip record size & header size            
