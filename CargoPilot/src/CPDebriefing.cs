@@ -692,7 +692,7 @@ internal class CPDebriefing
         {
             // Overspeed uses duration alone and ignores the value. At 600 s structure and controls
             // reach 100%, while engines need 1200 s. Example: 30 s gives 5% and 2.5%.
-            dDegFrac = dDegFrac + (double)(sOverspeed[i].duration);
+            dDegFrac = dDegFrac + sOverspeed[i].duration;
         }
         dStructure = dStructure + (dDegFrac / xStructure);
         dControlsurfaces = dControlsurfaces + (dDegFrac / xControl);
@@ -930,8 +930,7 @@ internal class CPDebriefing
     public void clearFilesFolders()
     {
         //clear files off flights directory - tracker log and cargo file
-        string strPath;
-        strPath = FileMgr.getPath(FileMgr.DirType.CPDirPlayerProfileFlights, CPPlayer.filePrefix);
+        string strPath = FileMgr.getPath(FileMgr.DirType.CPDirPlayerProfileFlights, CPPlayer.filePrefix);
         try
         {
             DirectoryInfo dirInfo = new DirectoryInfo(strPath);

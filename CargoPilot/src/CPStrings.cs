@@ -19,13 +19,7 @@ class CPStrings
     // get user's currency symbol
     public static string currencySymbol()
     {
-        CultureInfo culture = CultureInfo.CurrentCulture;
-
-        NumberFormatInfo numferformat = culture.NumberFormat;
-
-        string retString = numferformat.CurrencySymbol;
-
-        return retString;
+        return CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
     }
 
     public static string localCurrency(double amount)

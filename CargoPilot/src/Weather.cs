@@ -127,7 +127,7 @@ class CPWeather
         }
 
         // find & set "[Season]"
-        char season = (char)((int)'a' + (int)WxFlightSeason);
+        char season = (char)('a' + (int)WxFlightSeason);
 
         keyString = "[Season]";
         for (int i = 0; i < wxConfigData.Count; i++)

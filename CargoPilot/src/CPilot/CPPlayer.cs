@@ -679,11 +679,11 @@ namespace CPilot
                 foreach (CPAircraft thisAcft in PlayerAcftIx)
                 {
                     dataFile.Write(thisAcft.ToString());
-                    dataFile.Write((double)thisAcft.priceBase);
+                    dataFile.Write(thisAcft.priceBase);
                     dataFile.Write(thisAcft.acSystemCondition.Count);
                     for (int i = 0; i < thisAcft.acSystemCondition.Count; i++) 
                     {
-                        dataFile.Write((double)thisAcft.acSystemCondition[i].condition);
+                        dataFile.Write(thisAcft.acSystemCondition[i].condition);
                     }
                     dataFile.Write(thisAcft.cstmFuelCapacityLbs);
                     dataFile.Write(thisAcft.cstmFuelConsumption);
@@ -881,7 +881,7 @@ namespace CPilot
                     dataFile.Write(KV.Value.ICAO);
                     // Stores the opening price; loadAirports pays this value back when the airport
                     // is gone.
-                    dataFile.Write((double)KV.Value.priceOpen());
+                    dataFile.Write(KV.Value.priceOpen());
                 }
 
                 File.WriteAllBytes(fPathName, fStream.ToArray());   // in one piece, so a failed save leaves the old file
@@ -1294,7 +1294,7 @@ namespace CPilot
                 thisCgoWeight = CPConstants.random.Next(thisCat.weightMin, Math.Min(thisCat.weightMax, payloadMax));
                 totCgoWeight += thisCgoWeight;
                     // pick a random deadline time span
-                deadlineTimeSpan = (int)(CPConstants.random.Next(CPConstants.cgoDeadlineFactorMin * flightTimeMins, CPConstants.cgoDeadlineFactorMax * flightTimeMins));
+                deadlineTimeSpan = CPConstants.random.Next(CPConstants.cgoDeadlineFactorMin * flightTimeMins, CPConstants.cgoDeadlineFactorMax * flightTimeMins);
                 // calculate the deadline as a date itself
                 deadlineTime = CPPlayer.gameTime.AddMinutes(deadlineTimeSpan);
                         // generate the actual package
@@ -1362,9 +1362,9 @@ namespace CPilot
 	                thisCgoWeight = CPConstants.random.Next(thisCat.weightMin, thisCat.weightMax); 
                   
 	                // the outbound per-leg flight time is used as the benchmark for the deadline
-	                int flightTimeMins = (int)(((double)CPAirportList.GCDistance(depApt,DestApt) / (double)thisAcft.crzSpeed) * 60);
+	                int flightTimeMins = (int)((CPAirportList.GCDistance(depApt,DestApt) / thisAcft.crzSpeed) * 60);
 	                // pick a random deadline time span
-	                deadlineTimeSpan = (int)CPConstants.random.Next(CPConstants.cgoDeadlineFactorMin * flightTimeMins, CPConstants.cgoDeadlineFactorMax * flightTimeMins);
+	                deadlineTimeSpan = CPConstants.random.Next(CPConstants.cgoDeadlineFactorMin * flightTimeMins, CPConstants.cgoDeadlineFactorMax * flightTimeMins);
 	                // calculate the deadline as a date itself
 	                deadlineTime = CPPlayer.gameTime.AddMinutes(deadlineTimeSpan);
 	                

@@ -97,10 +97,7 @@ namespace CargoPilot
         // calculate balance using start balance as base; call teh other calcBalance
         public double calcBalance()
         {
-            double bs = _balanceStart;
-            double result = calcBalance(bs);
-
-            return result;
+            return calcBalance(_balanceStart);
         }
 
         // This way always uses the current time
@@ -203,8 +200,8 @@ namespace CargoPilot
                 BinaryWriter btw = new BinaryWriter(file);
 
                 // write starting and ending balance
-                btw.Write((double)_balanceStart);
-                btw.Write((double)_balanceEnd);
+                btw.Write(_balanceStart);
+                btw.Write(_balanceEnd);
 
                 // save number of report entries
                 btw.Write(reportIx.Count);
@@ -641,8 +638,7 @@ namespace CargoPilot
                 }
                 // Today is already midnight, so this only rebuilds the same date with a zero time
                 // part.
-                DateTime Result = new DateTime(Today.Year, Today.Month, Today.Day);
-                return Result;
+                return new DateTime(Today.Year, Today.Month, Today.Day);
             }
 
             // Add an entry to finance system when weekly report expires (happens once a week if flight time due)

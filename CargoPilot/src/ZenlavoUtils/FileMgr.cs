@@ -91,8 +91,7 @@ namespace ZenlavoUtils
       // Cuts everything from the last backslash (or slash, as under Mono) on and adds a backslash,
       // so the result always ends in one. For "C:\CP\CargoPilot.exe" this gives "C:\CP\". Every
       // path built below relies on that trailing separator.
-      string p = Application.ExecutablePath.Remove(Application.ExecutablePath.LastIndexOfAny(new char[] { '\\', '/' })) + @"\";
-      return p;
+      return Application.ExecutablePath.Remove(Application.ExecutablePath.LastIndexOfAny(new char[] { '\\', '/' })) + @"\";
     }
 
     /// <summary>
